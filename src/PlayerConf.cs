@@ -460,13 +460,13 @@ public class PlayerConf : ISerializable
     }
 
     /// <summary>
-    /// Completion from 0 to 1, taken as the mean of each objective's done/target ratio. Ids above
-    /// the number of mission models count as complete. Missing progress entries are created and
-    /// saved along the way.
+    /// Completion from 0 to 1, taken as the mean of each objective's done/target ratio. Mission ids
+    /// start at 0, so ids from the number of mission models on count as complete. Missing progress
+    /// entries are created and saved along the way.
     /// </summary>
     public float GetMissionProgressValue(int missionId)
     {
-        if(missionId > Singleton<GlobalController>.Instance.DataContainer.MissionModels.Count)
+        if(missionId >= Singleton<GlobalController>.Instance.DataContainer.MissionModels.Count)
         {
             return 1;
         }

@@ -17,6 +17,7 @@ public abstract class SceneTest
         Engine.Reset();
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", DataPath);
         UnityEngine.Random.InitState(1);
+        Social.Achievements.Clear();
     }
 
     /// <summary>An inactive object to wire before it is switched on, as a scene or prefab is.</summary>
@@ -26,6 +27,16 @@ public abstract class SceneTest
         go.SetActive(false);
         go.transform.SetParent(parent);
         return go;
+    }
+
+    /// <summary>The game's controllers that live across scenes: data, profile and social service.</summary>
+    protected static GlobalController Globals()
+    {
+        var go = Make("GlobalController");
+        var global = go.AddComponent<GlobalController>();
+        go.AddComponent<SocialController>();
+        go.SetActive(true);
+        return global;
     }
 
     protected static void Run(float seconds)

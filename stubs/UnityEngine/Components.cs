@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's built-in components and services that the scripts use:
-// Camera, Light, Animator, Collider, Material, Time, Application, Resources, Debug, Social and
-// the inspector attributes. There is no renderer, sound or physics engine behind them.
+// Camera, Light, Animator, Collider, Material, Time, Application, Resources, JsonUtility, Debug,
+// Social and the inspector attributes. There is no renderer, sound or physics engine behind them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -112,6 +112,13 @@ namespace UnityEngine
                     return (T)(Object)new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
             return null;
         }
+    }
+
+    /// <summary>Reads JSON into an object's public fields.</summary>
+    public static class JsonUtility
+    {
+        public static T FromJson<T>(string json) =>
+            System.Text.Json.JsonSerializer.Deserialize<T>(json, new System.Text.Json.JsonSerializerOptions { IncludeFields = true });
     }
 
     public static class Debug

@@ -44,7 +44,6 @@ namespace UnityEngine
             NQTime.time.Clear();
             PathologicalGames.PoolManager.Pools.Clear();
             DarkTonic.MasterAudio.MasterAudio.Clear();
-            Social.Achievements.Clear();
         }
 
         static List<MonoBehaviour> Scripts() =>

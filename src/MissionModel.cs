@@ -1,0 +1,9 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class MissionModel
+{
+    public int Id;
+    public List<MissionObjective> MissionObjectives;
+}
