@@ -7,7 +7,7 @@ public class ProfileTests : SceneTest
     [Fact]
     public void FirstStartGivesTheStartingProfile()
     {
-        var conf = Globals().PlayerConf;
+        var conf = GameScene.Build().Global.PlayerConf;
         Assert.Equal(100, (int)conf.Credits);
         Assert.True(conf.IsHeroUnlocked(1) && conf.IsWeaponUnlocked(1));
         Assert.False(conf.IsHeroUnlocked(2));
@@ -18,7 +18,7 @@ public class ProfileTests : SceneTest
     [Fact]
     public void SavedProfileComesBackAfterARestart()
     {
-        var global = Globals();
+        var global = GameScene.Build().Global;
         var conf = global.PlayerConf;
         conf.Credits = 1234;
         conf.BestScore = 99;
@@ -36,7 +36,7 @@ public class ProfileTests : SceneTest
         global.SaveState();
 
         Engine.Reset();
-        conf = Globals().PlayerConf;
+        conf = GameScene.Build().Global.PlayerConf;
         Assert.Equal(1234, (int)conf.Credits);
         Assert.Equal(99, conf.GetPlayerScore());
         Assert.True(conf.DoubleScore);
@@ -54,7 +54,7 @@ public class ProfileTests : SceneTest
     [Fact]
     public void RanksFallBackRiseOneAtATimeAndStopAt17()
     {
-        var conf = Globals().PlayerConf;
+        var conf = GameScene.Build().Global.PlayerConf;
         Assert.Equal(17, conf.GetPlayerRank(20).RankId);
         Assert.Equal(1, conf.GetPlayerRank(0).RankId);
         Assert.Equal(1, conf.GetPlayerRank(-3).RankId);
@@ -63,7 +63,7 @@ public class ProfileTests : SceneTest
         Assert.Equal(2, conf.CurrentRank.RankId);
         Assert.Equal(100.0, Social.Achievements["ACHIEVEMENT_ID_2"]);
         Engine.Reset();
-        conf = Globals().PlayerConf;
+        conf = GameScene.Build().Global.PlayerConf;
         Assert.Equal(2, conf.CurrentRank.RankId);
 
         conf.CurrentRank = conf.GetPlayerRank(17);
@@ -75,7 +75,7 @@ public class ProfileTests : SceneTest
     [Fact]
     public void SuppliesAndUpgradesKeepOneEntryAnId()
     {
-        var conf = Globals().PlayerConf;
+        var conf = GameScene.Build().Global.PlayerConf;
         Assert.Equal(0, conf.GetOwnedSupplies(3));
         conf.AddSupply(3, 5);
         conf.AddSupply(3);
@@ -107,7 +107,7 @@ public class ProfileTests : SceneTest
     [Fact]
     public void MissionProgressIsClampedAndAveraged()
     {
-        var conf = Globals().PlayerConf;
+        var conf = GameScene.Build().Global.PlayerConf;
         conf.UpdateMissionObjectiveProgress(1, MissionObjectiveType.Artifact, 5);
         Assert.Equal(3, conf.GetMissionObjectiveProgress(1, 1, MissionObjectiveType.Artifact).Quantity);
         conf.UpdateMissionObjectiveProgress(1, MissionObjectiveType.Artifact, -4);

@@ -29,16 +29,6 @@ public abstract class SceneTest
         return go;
     }
 
-    /// <summary>The game's controllers that live across scenes: data, profile and social service.</summary>
-    protected static GlobalController Globals()
-    {
-        var go = Make("GlobalController");
-        var global = go.AddComponent<GlobalController>();
-        go.AddComponent<SocialController>();
-        go.SetActive(true);
-        return global;
-    }
-
     protected static void Run(float seconds)
     {
         for (int frames = (int)Math.Round(seconds * 60); frames > 0; frames--) Engine.Step();

@@ -7,34 +7,9 @@ using Xunit;
 
 public class SettingsTests : SceneTest
 {
-    DynamicFog fog;
-    VignetteAndChromaticAberration vignette;
-
-    SettingsManager Menus()
+    static SettingsManager Menus()
     {
-        var camera = Make("GameCamera");
-        fog = camera.AddComponent<DynamicFog>();
-        vignette = camera.AddComponent<VignetteAndChromaticAberration>();
-        var go = Make("Settings");
-        var settings = go.AddComponent<SettingsManager>();
-        settings.GameCamera = camera;
-        UIToggle Toggle(int group, System.Action handler)
-        {
-            var toggle = go.AddComponent<UIToggle>();
-            toggle.group = group;
-            toggle.onChange.Add(handler);
-            return toggle;
-        }
-        settings.MAudio = Toggle(0, settings.MuteAudio);
-        settings.LowQ = Toggle(1, settings.SetQuality);
-        settings.MediumQ = Toggle(1, settings.SetQuality);
-        settings.HighQ = Toggle(1, settings.SetQuality);
-        settings.IgMAudio = Toggle(0, settings.IgMuteAudio);
-        settings.IgLowQ = Toggle(2, settings.SetIgQuality);
-        settings.IgMediumQ = Toggle(2, settings.SetIgQuality);
-        settings.IgHighQ = Toggle(2, settings.SetIgQuality);
-        camera.SetActive(true);
-        go.SetActive(true);
+        var settings = GameScene.Build().Settings;
         Engine.Step();
         return settings;
     }
@@ -58,6 +33,8 @@ public class SettingsTests : SceneTest
     public void QualitySwitchesEffectsAndIsShownAfterARestart()
     {
         var settings = Menus();
+        var fog = settings.GameCamera.GetComponent<DynamicFog>();
+        var vignette = settings.GameCamera.GetComponent<VignetteAndChromaticAberration>();
         settings.MediumQ.value = true;
         Assert.False(settings.LowQ.value);
         Assert.True(fog.enabled);

@@ -6,15 +6,7 @@ public class StoreTests : SceneTest
     [Fact]
     public void StoreListsEverySupplyInOrder()
     {
-        Globals();
-        var item = Make("StoreItem");
-        item.AddComponent<StoreItem>().NameLabel = item.AddComponent<UILabel>();
-        var grid = Make("StoreGrid").AddComponent<UIGrid>();
-        var store = Make("Store").AddComponent<IngameStoreManager>();
-        store.StoreGrid = grid;
-        store.StoreItemPrefab = item;
-        grid.gameObject.SetActive(true);
-        store.gameObject.SetActive(true);
+        var grid = GameScene.Build().Store.StoreGrid;
         Engine.Step();
 
         Assert.Equal(3, grid.transform.childCount);

@@ -1,0 +1,5 @@
+public enum SpawnerState
+{
+    Idle,
+    Spawning
+}

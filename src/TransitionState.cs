@@ -1,0 +1,5 @@
+public enum TransitionState
+{
+    Init,
+    Play
+}
