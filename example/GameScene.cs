@@ -16,6 +16,7 @@ public class GameScene
     public GameController Game;
     public PlayerController Player;
     public AISpawner AISpawner;
+    public PropsSpawner PropsSpawner;
     public WaypointManager Waypoints;
     public SettingsManager Settings;
     public IngameStoreManager Store;
@@ -64,6 +65,12 @@ public class GameScene
         scene.Global = controllers.AddComponent<GlobalController>();
         controllers.AddComponent<SocialController>();
         var game = scene.Game = controllers.AddComponent<GameController>();
+        controllers.AddComponent<MissionsManager>();
+        var supplies = controllers.AddComponent<IngameSupplyManager>();
+        for (int i = 0; i < 3; i++)
+            supplies.SupplySlots.Add(scene.Add("SupplySlot" + (i + 1), controllers.transform).AddComponent<UILabel>());
+        game.AnnouncerManager = controllers.AddComponent<AnnouncerManager>();
+        game.AnnouncerManager.AnnouncementLabel = scene.Add("Announcement", controllers.transform).AddComponent<UILabel>();
 
         // The game camera looks straight down on the waypoint grid; the UI camera draws the HUD layer.
         var camera = scene.Add("GameCamera", null, 0, 40, 0);
@@ -107,6 +114,9 @@ public class GameScene
         game.AISpawner = scene.AISpawner = spawners.AddComponent<AISpawner>();
         scene.AISpawner.Player = scene.Player;
         scene.AISpawner.waypointManager = scene.Waypoints;
+        game.PropsSpawner = scene.PropsSpawner = spawners.AddComponent<PropsSpawner>();
+        scene.PropsSpawner.Player = scene.Player;
+        scene.PropsSpawner.waypointManager = scene.Waypoints;
 
         scene.Tutorial = scene.Add("TutorialWindow").AddComponent<UIWindow>();
         scene.Tutorial.WindowId = DialogController.TUTORIAL_CLICK;
@@ -126,9 +136,29 @@ public class GameScene
         enemyHud.AddComponent<AIHudFollow>().image = enemyHud.AddComponent<UISprite>();
         Effect("CharacterPool", "AlienSpawnFx");
         Effect("GamePool", "HitFx");
+        Prop<ArtifactProp>("Artifact1", "ArtifactHud");
+        Prop<ArtifactProp>("Artifact2", null);
+        Prop<HpProp>("HpProp", "HpHud");
+        Prop<LootProp>("LootProp", "LootHud");
+        foreach (var name in new[] { "ArtifactPickup", "HpPickup", "LootPickup" })
+            Effect("PropsPool", name);
 
         foreach (var root in scene.roots) root.SetActive(true);
         return scene;
+    }
+
+    /// <summary>A prop the player picks up by walking into it, and its HUD marker (if not made yet).</summary>
+    static void Prop<T>(string name, string hudName) where T : MonoBehaviour, new()
+    {
+        var prop = Prefab("PropsPool", name);
+        prop.AddComponent<T>();
+        prop.AddComponent<MapMarker>();
+        var trigger = prop.AddComponent<Collider>();
+        trigger.isTrigger = true;
+        trigger.radius = 2f;
+        if (hudName == null) return;
+        var hud = Prefab("HUD", hudName, UILayer);
+        hud.AddComponent<PropsHudFollow>().image = hud.AddComponent<UISprite>();
     }
 
     static void Link(WaypointNode a, WaypointNode b)

@@ -12,7 +12,9 @@ public class GameController : Singleton<GameController>
     public Camera mainCamera;
     public GameObject hudParentGo;
     public WaypointManager waypointManager;
+    public AnnouncerManager AnnouncerManager;
     public AISpawner AISpawner;
+    public PropsSpawner PropsSpawner;
 
     public GameState GameState;
     public bool TutorialPlayed;
@@ -40,6 +42,7 @@ public class GameController : Singleton<GameController>
         GameState = GameState.Play;
         SetPlayerState(PlayerState.Moving);
         AISpawner.StartSpawn();
+        PropsSpawner.StartSpawn();
     }
 
     /// <summary>
@@ -65,6 +68,7 @@ public class GameController : Singleton<GameController>
         GameState = GameState.GameOver;
         SetPlayerState(PlayerState.Dead);
         AISpawner.StopSpawn();
+        PropsSpawner.StopSpawn();
 
         PlayerConf conf = GlobalController.Instance.PlayerConf;
         if (Score > conf.BestScore)
@@ -80,18 +84,49 @@ public class GameController : Singleton<GameController>
         GameState = GameState.Play;
         SetPlayerState(PlayerState.Revive);
         AISpawner.ResumeSpawn(ResumeDelay);
+        PropsSpawner.ResumeSpawn(ResumeDelay);
     }
 
     public void Pause()
     {
         GameState = GameState.Pause;
         AISpawner.PauseSpawn();
+        PropsSpawner.PauseSpawn();
     }
 
     public void Resume()
     {
         GameState = GameState.Play;
         AISpawner.ResumeSpawn();
+        PropsSpawner.ResumeSpawn();
+    }
+
+    /// <summary>
+    /// Points count double under Rage and under DoubleScore, times the rank's bonus; credits count
+    /// double under DoubleCredits.
+    /// </summary>
+    public void AddIgReward(int points, int credits)
+    {
+        PlayerConf conf = GlobalController.Instance.PlayerConf;
+        if (GamePlayEffects.Contains(EffectType.Rage))
+        {
+            points *= 2;
+        }
+        if (conf.DoubleScore)
+        {
+            points *= 2;
+        }
+        points *= conf.CurrentRank.RankBonus;
+        if (conf.DoubleCredits)
+        {
+            credits *= 2;
+        }
+        AddIgPrecalculatedReward(points, credits);
+    }
+
+    public void AddHpBonus(float hp)
+    {
+        PlayerHp = Mathf.Clamp(PlayerHp + hp, 0, PlayerMaxHp);
     }
 
     public void AddIgPrecalculatedReward(int points, int credits)
