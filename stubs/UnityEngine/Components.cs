@@ -123,7 +123,7 @@ namespace UnityEngine
 
     public static class Debug
     {
-        public static void Log(object message) => Console.WriteLine(message);
+        public static void Log(object message) => Console.WriteLine($"[{Time.time,6:0.00}s] {message}");
     }
 
     /// <summary>The platform's social service: a local record of achievement progress.</summary>
