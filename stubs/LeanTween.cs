@@ -28,7 +28,7 @@ public static class LeanTween
         foreach (var tween in tweens.ToArray())
         {
             tween.elapsed += Time.deltaTime;
-            bool done = tween.elapsed >= tween.time - 1e-4f;
+            bool done = tween.elapsed >= tween.time - Engine.Epsilon;
             tween.onValue?.Invoke(done ? tween.to : Mathf.Lerp(tween.from, tween.to, tween.elapsed / tween.time));
             if (!done) continue;
             tweens.Remove(tween);

@@ -26,7 +26,7 @@ public class NQTime
         foreach (var timer in timers.ToArray())
         {
             timer.elapsed += Time.deltaTime;
-            if (timer.elapsed < timer.delay - 1e-4f) continue;
+            if (timer.elapsed < timer.delay - Engine.Epsilon) continue;
             timer.elapsed -= timer.delay;
             if (--timer.timesLeft <= 0) timers.Remove(timer);
             timer.callback();
