@@ -94,12 +94,12 @@ public class AISpawner : MonoBehaviour {
 		}
 
 		// The tutorial prompt is shown once, 6 seconds after the first resume, and the flag is
-		// then saved.
+		// then saved; it is set at once, so a second resume meanwhile does not show it again.
 		if(!GameController.Instance.TutorialPlayed) {
+			GameController.Instance.TutorialPlayed = true;
 			LeanTween.delayedCall(6, () => {
 				UIWindow.GetWindow(DialogController.TUTORIAL_CLICK).Show();
 				ObscuredPrefs.SetBool("TutorialPlayed", true);
-				GameController.Instance.TutorialPlayed = true;
 			});
 		}
 	}
@@ -135,9 +135,8 @@ public class AISpawner : MonoBehaviour {
 			if(State == SpawnerState.Spawning && Player.PlayerState != PlayerState.Dead && MonstersOnScene < monstersToSpawn) {
 				WaypointNode currPlayerWnode = waypointManager.GetWaypoint(Player.cTransform.position);
 				List<WaypointNode> wpNodes = waypointManager.GetWaypointsAround(currPlayerWnode);
-				// The integer Random.Range excludes its maximum, so the last node in the list is
-				// never picked, and a list of one node gives an empty range.
-				var spawnNode = wpNodes[Random.Range(0, wpNodes.Count - 1)];
+				// The integer Random.Range excludes its maximum, so any node in the list can be picked.
+				var spawnNode = wpNodes[Random.Range(0, wpNodes.Count)];
 				// About 20% of spawns are Alien2, which deals double attack power.
 				if(Random.value > 0.8) {
 					var npc = PathologicalGames.PoolManager.Pools["CharacterPool"].Spawn("Alien2", spawnNode.Position, Quaternion.identity).

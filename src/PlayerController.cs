@@ -182,11 +182,14 @@ public class PlayerController : MonoBehaviour {
                         PlayerTransitionState = TransitionState.Play;
                         lookTransform =cameraLookTransform;
                         // The Play branch is empty, so the player stands still for 3 seconds. Aim
-                        // IK stays off from Dead until this callback runs.
+                        // IK stays off from Dead until this callback runs; a death meanwhile keeps
+                        // the player down, and a target chosen meanwhile is kept.
                         LeanTween.delayedCall(3, ()=>
                                 {
+                                    if(PlayerState == PlayerState.Dead) return;
                                     MasterAudio.PlaySoundAndForget("Revive");
                                     aimIk.enabled = true; 
+                                    if(PlayerState != PlayerState.Revive) return;
                                     PlayerState = PlayerState.Moving;
                                     PlayerTransitionState = TransitionState.Init;
                                 });

@@ -113,7 +113,7 @@ public class PropsSpawner : MonoBehaviour {
 				List<WaypointNode> wpNodes = waypointManager.GetPropsWaypointsAround(currPlayerWnode);
 				// An empty list yields null and nothing spawns; the timer is not reset, so the
 				// spawn is tried again on the next cycle.
-				var spawnNode = (wpNodes.Count > 0) ? wpNodes[Random.Range(0, wpNodes.Count - 1)] : null;
+				var spawnNode = (wpNodes.Count > 0) ? wpNodes[Random.Range(0, wpNodes.Count)] : null;
 				if(spawnNode != null) {
 					// Marks the node as taken; the prop's Despawn releases it.
 					spawnNode.PropsSpawned = true;
@@ -145,7 +145,7 @@ public class PropsSpawner : MonoBehaviour {
 			if(cTimeToSpawnHp <= 0 && State == SpawnerState.Spawning && Player.PlayerState != PlayerState.Dead && HpOnScene < maxHpProps) {
 				WaypointNode currPlayerWnode = waypointManager.GetWaypoint(Player.cTransform.position);
 				List<WaypointNode> wpNodes = waypointManager.GetPropsWaypointsAround(currPlayerWnode);
-				var spawnNode = (wpNodes.Count > 0) ? wpNodes[Random.Range(0, wpNodes.Count - 1)] : null;
+				var spawnNode = (wpNodes.Count > 0) ? wpNodes[Random.Range(0, wpNodes.Count)] : null;
 				if(spawnNode != null) {
 					spawnNode.PropsSpawned = true;
 
@@ -172,7 +172,7 @@ public class PropsSpawner : MonoBehaviour {
 			if(cTimeToSpawnLoot <= 0 && State == SpawnerState.Spawning && Player.PlayerState != PlayerState.Dead && LootOnScene < maxLootProps) {
 				WaypointNode currPlayerWnode = waypointManager.GetWaypoint(Player.cTransform.position);
 				List<WaypointNode> wpNodes = waypointManager.GetPropsWaypointsAround(currPlayerWnode);
-				var spawnNode = (wpNodes.Count > 0) ? wpNodes[Random.Range(0, wpNodes.Count - 1)] : null;
+				var spawnNode = (wpNodes.Count > 0) ? wpNodes[Random.Range(0, wpNodes.Count)] : null;
 				if(spawnNode != null) {
 					spawnNode.PropsSpawned = true;
 					

@@ -102,6 +102,11 @@ public class SettingsManager : MonoBehaviour {
 		ObscuredPrefs.SetInt("EQuality", EQuality);
 		
 		ProcessQuality(EQuality);
+
+		// Mirrors the level onto the in-game toggles, as MuteAudio does for the sound.
+		IgLowQ.value = EQuality == 0;
+		IgMediumQ.value = EQuality == 1;
+		IgHighQ.value = EQuality == 2;
 	}
 
 	public void SetIgQuality(){
@@ -116,6 +121,10 @@ public class SettingsManager : MonoBehaviour {
 		ObscuredPrefs.SetInt("EQuality", EQuality);
 		
 		ProcessQuality(EQuality);
+
+		LowQ.value = EQuality == 0;
+		MediumQ.value = EQuality == 1;
+		HighQ.value = EQuality == 2;
 	}
 
 	/// <summary>

@@ -145,6 +145,28 @@ public class RunTests : SceneTest
         Run(2);
         Assert.Equal(SpawnerState.Spawning, scene.AISpawner.State);
 
+        // A target chosen, or a death, while reviving outlasts the revive's end.
+        scene.Game.PlayerHp = 1;
+        Hold(enemy, Vector3.zero, enemy.attackInterval + 0.1f);
+        scene.Game.Revive();
+        enemy.Hp = 1e6f;
+        Run(1);
+        scene.Player.SetTarget(enemy);
+        Run(2.1f);
+        Assert.Same(enemy, scene.Player.AITarget);
+        Assert.Equal(PlayerState.Shooting, scene.Player.PlayerState);
+        Assert.True(scene.Player.aimIk.enabled);
+        scene.Game.PlayerHp = 1;
+        Hold(enemy, Vector3.zero, enemy.attackInterval + 0.1f);
+        scene.Game.Revive();
+        Run(1);
+        scene.Game.PlayerHp = 1;
+        Hold(enemy, Vector3.zero, enemy.attackInterval + 0.1f);
+        Run(2.5f);
+        Assert.Equal(PlayerState.Dead, scene.Player.PlayerState);
+        Assert.False(scene.Player.aimIk.enabled);
+
+        score = scene.Global.PlayerConf.GetPlayerScore();
         Engine.Reset();
         Assert.Equal(score, GameScene.Build().Global.PlayerConf.GetPlayerScore());
     }

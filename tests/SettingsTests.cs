@@ -37,10 +37,12 @@ public class SettingsTests : SceneTest
         var vignette = settings.GameCamera.GetComponent<VignetteAndChromaticAberration>();
         settings.MediumQ.value = true;
         Assert.False(settings.LowQ.value);
+        Assert.True(settings.IgMediumQ.value && !settings.IgLowQ.value);
         Assert.True(fog.enabled);
         Assert.False(vignette.enabled);
         settings.IgHighQ.value = true;
         Assert.True(fog.enabled && vignette.enabled);
+        Assert.True(settings.HighQ.value && !settings.MediumQ.value);
         settings.LowQ.value = true;
         Assert.False(fog.enabled || vignette.enabled);
         settings.HighQ.value = true;
