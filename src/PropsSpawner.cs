@@ -149,15 +149,15 @@ public class PropsSpawner : MonoBehaviour {
 				if(spawnNode != null) {
 					spawnNode.PropsSpawned = true;
 
-					var arti = PathologicalGames.PoolManager.Pools["PropsPool"].Spawn("HpProp", spawnNode.Position, Quaternion.identity)
+					var hpProp = PathologicalGames.PoolManager.Pools["PropsPool"].Spawn("HpProp", spawnNode.Position, Quaternion.identity)
 						.GetComponent<HpProp>();
-					arti.GainPoints = HpGainPoints;
-					arti.GainCredits = HpGainCredits;
-					arti.GainHp = HpGainHp;
-					arti.TTL = HpPropsTTL;
-					arti.PropsSpawner = this;
-					arti.WpNode = spawnNode;
-					arti.Init();
+					hpProp.GainPoints = HpGainPoints;
+					hpProp.GainCredits = HpGainCredits;
+					hpProp.GainHp = HpGainHp;
+					hpProp.TTL = HpPropsTTL;
+					hpProp.PropsSpawner = this;
+					hpProp.WpNode = spawnNode;
+					hpProp.Init();
 					HpOnScene++;
 
 					PathologicalGames.PoolManager.Pools["PropsPool"].Spawn("ArtifactPickup",
@@ -176,14 +176,14 @@ public class PropsSpawner : MonoBehaviour {
 				if(spawnNode != null) {
 					spawnNode.PropsSpawned = true;
 					
-					var arti = PathologicalGames.PoolManager.Pools["PropsPool"].Spawn("LootProp", spawnNode.Position, Quaternion.identity)
+					var lootProp = PathologicalGames.PoolManager.Pools["PropsPool"].Spawn("LootProp", spawnNode.Position, Quaternion.identity)
 						.GetComponent<LootProp>();
-					arti.GainPoints = LootGainPoints;
-					arti.GainCredits = LootGainCredits;
-					arti.TTL = LootPropsTTL;
-					arti.PropsSpawner = this;
-					arti.WpNode = spawnNode;
-					arti.Init();
+					lootProp.GainPoints = LootGainPoints;
+					lootProp.GainCredits = LootGainCredits;
+					lootProp.TTL = LootPropsTTL;
+					lootProp.PropsSpawner = this;
+					lootProp.WpNode = spawnNode;
+					lootProp.Init();
 					LootOnScene++;
 					
 					PathologicalGames.PoolManager.Pools["PropsPool"].Spawn("ArtifactPickup",
