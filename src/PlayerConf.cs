@@ -225,7 +225,7 @@ public class PlayerConf : ISerializable
 
 	public int GetPlayerScore()
 	{
-		return (int)this.BestScore;
+		return this.BestScore;
 	}
 	
 	public bool IsHeroUnlocked(int Id)
@@ -303,9 +303,9 @@ public class PlayerConf : ISerializable
                 return WeaponsUpgrades[i];
         }
 
-        WeaponUpgrade WeaponUpgrade = new WeaponUpgrade(weaponId);
-        WeaponsUpgrades.Add(WeaponUpgrade);
-        return WeaponUpgrade;
+        WeaponUpgrade newWeaponUpgrade = new WeaponUpgrade(weaponId);
+        WeaponsUpgrades.Add(newWeaponUpgrade);
+        return newWeaponUpgrade;
     }
 
     public void UpdateWeaponUpgrade(WeaponUpgrade weaponUpgrade)
@@ -481,7 +481,7 @@ public class PlayerConf : ISerializable
             ObjectiveProgress op = GetMissionObjectiveProgress(mm.Id, mm.MissionObjectives[i].Id, mm.MissionObjectives[i].MissionObjectiveType);
             // Each objective weighs 1/Count. With 5 of 10 and 3 of 3, the result is 0.5/2 + 1/2 =
             // 0.75. The clamp in UpdateMissionObjectiveProgress keeps each ratio at most 1.
-            progress += (float)op.Quantity / (float)mm.MissionObjectives[i].Quantity / mm.MissionObjectives.Count;
+            progress += (float)op.Quantity / mm.MissionObjectives[i].Quantity / mm.MissionObjectives.Count;
         }
 
         return progress;
