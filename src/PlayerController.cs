@@ -255,15 +255,15 @@ public class PlayerController : MonoBehaviour {
 
         //Add Money each 1 unit walked
         float traveled = Vector3.Distance(cTransform.position, lastPosition);
-        totalDistanceTravelled = (float)totalDistanceTravelled + traveled;
+        totalDistanceTravelled = totalDistanceTravelled + traveled;
 
-        distanceTravelled = (float)distanceTravelled + (traveled);
+        distanceTravelled = distanceTravelled + traveled;
         lastPosition = cTransform.position;
 
         // Reward per meter is 1, doubled by Rage, doubled by DoubleScore, then multiplied by
         // RankBonus; both doubles with a bonus of 3 give 12. Resetting to 0 drops the excess, so
         // 1.3 m pays once and loses 0.3.
-        if((float)distanceTravelled >= 1)
+        if(distanceTravelled >= 1)
         {
             int reward = 1;
             
